@@ -61,6 +61,7 @@ public class PositionManager : MonoBehaviour {
 		}
 		Position=0;
 		Cars=new List<GameObject>();
+		RiderInfo.Timer=1;
 	}
 	
 

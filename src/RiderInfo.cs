@@ -62,7 +62,7 @@ public class RiderInfo : MonoBehaviour {
 			
 			Added=true;
 			
-			// Static increment; it is not reset in this file, so it carries across scene loads.
+			// Static increment; PositionManager.Start sets it back to 1 for each race.
 			Timer++;
 			
 		}

@@ -24,8 +24,7 @@ public class UpdateInputField : MonoBehaviour {
 	
 	public void FinalName()
 	{
-		// Always writes the fixed name, whatever was typed in the field.
-		PlayerPrefs.SetString(PlayerPrefName,"你");
+		PlayerPrefs.SetString(PlayerPrefName,GetComponent<InputField>().text);
 		
 		Debug.Log (PlayerPrefs.GetString(PlayerPrefName));
 
