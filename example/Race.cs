@@ -246,8 +246,8 @@ public static class Race {
 	{
 		PlayerControler pc=Horses[0].GetComponent<PlayerControler>();
 		Animator anim=Horses[0].GetComponent<Animator>();
-		Vector3 fly=Flyover.transform.position;
 		string S(float f) { return f.ToString("0.##"); }
+		string P(Vector3 v) { return "("+S(v.x)+","+S(v.y)+","+S(v.z)+")"; }
 		return "t="+S(Time.time)+" "+Application.loadedLevelName
 			+"\nhorses: "+string.Join(" | ",Horses.Select(h=>h.GetComponent<RiderInfo>().MyName+" z="+S(h.transform.position.z)
 				+" speed="+S(h.GetComponent<Animator>().speed)+string.Concat(Bools.Where(h.GetComponent<Animator>().GetBool).Select(b=>" "+b))))
@@ -255,8 +255,8 @@ public static class Race {
 			+"\ntexts: "+string.Join(" ",Engine.Objects.Where(o=>o.activeSelf && !string.IsNullOrEmpty(o.GetComponent<Text>()?.text)).Select(o=>o.name+"="+o.GetComponent<Text>().text))
 			+"\non: "+string.Join(" ",new[]{StartBtn,Hint,OkPanel,BoostBtn,Playercam,Flyover}.Where(o=>o.activeSelf).Select(o=>o.name))
 			+(Gate.GetComponent<Animator>().enabled ? " GateAnimator" : "")
-			+"\nflyover=("+S(fly.x)+","+S(fly.y)+","+S(fly.z)+")"
-			+"\nik: "+string.Join(" ",Enumerable.Range(0,4).Select(i=>(AvatarIKGoal)i).Select(g=>g+"=("+S(anim.GetIKPosition(g).x)+","+S(anim.GetIKPosition(g).y)+","+S(anim.GetIKPosition(g).z)+")x"+S(anim.GetIKPositionWeight(g))))
+			+"\nflyover="+P(Flyover.transform.position)
+			+"\nik: "+string.Join(" ",Enumerable.Range(0,4).Select(i=>(AvatarIKGoal)i).Select(g=>g+"="+P(anim.GetIKPosition(g))+"x"+S(anim.GetIKPositionWeight(g))))
 			+"\ndots: "+string.Join(" ",Engine.Objects.Where(o=>o.name.StartsWith("Dot")).Select(o=>S(o.GetComponent<Image>().rectTransform.anchoredPosition.x)))
 			+"\nplayed: "+string.Join(" ",Engine.Objects.Where(o=>o.GetComponent<AudioSource>()?.played!=null).Select(o=>o.name+"="+o.GetComponent<AudioSource>().played.name))
 			+string.Concat(Engine.Objects.Where(o=>o.GetComponent<Animation>()?.played!=null).Select(o=>" "+o.name+"="+o.GetComponent<Animation>().played));
