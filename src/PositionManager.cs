@@ -24,7 +24,7 @@ public class PositionManager : MonoBehaviour {
 	/// <summary>
 	/// Finishing order; riders append themselves, so the index is place minus one.
 	/// </summary>
-	public static List<GameObject>Cars;
+	public static List<GameObject>Riders;
 	
 	
 	
@@ -60,7 +60,7 @@ public class PositionManager : MonoBehaviour {
 			levelRewardText2.text=LevelReward.ToString();
 		}
 		Position=0;
-		Cars=new List<GameObject>();
+		Riders=new List<GameObject>();
 		RiderInfo.Timer=1;
 	}
 	
@@ -105,19 +105,19 @@ public class PositionManager : MonoBehaviour {
 		Debug.Log("Hello");
 		StartCoroutine("ShowPosition");
 		
-		// Every rider that has not finished adds itself to Cars here in subscription order; this
+		// Every rider that has not finished adds itself to Riders here in subscription order; this
 		// throws if nothing is subscribed.
 		RaceFinishedEvent();
 	}
 	
 	IEnumerator ShowPosition()
 	{
-		Debug.Log(Cars.Count);
-		for(int i=0;i<Cars.Count;i++)
+		Debug.Log(Riders.Count);
+		for(int i=0;i<Riders.Count;i++)
 		{
 			
 				
-			if(Cars[i].gameObject.tag=="Player")
+			if(Riders[i].tag=="Player")
 			{
 				// Non-winning places scale with the mission: second pays 5000 per mission level,
 				// third 3000, fourth 1000, later places 500.
@@ -190,10 +190,10 @@ public class PositionManager : MonoBehaviour {
 				
 			}
 			
-			Names[i].text=Cars[i].GetComponent<RiderInfo>().MyName;
-			TimeText[i].text=Cars[i].GetComponent<RiderInfo>().TimerString;
-			positions[i].text=Cars[i].GetComponent<RiderInfo>().MyPosition.ToString();
-			Debug.Log(Cars[i].GetComponent<RiderInfo>().MyName+" : "+Cars[i].GetComponent<RiderInfo>().MyPosition);
+			Names[i].text=Riders[i].GetComponent<RiderInfo>().MyName;
+			TimeText[i].text=Riders[i].GetComponent<RiderInfo>().TimerString;
+			positions[i].text=Riders[i].GetComponent<RiderInfo>().MyPosition.ToString();
+			Debug.Log(Riders[i].GetComponent<RiderInfo>().MyName+" : "+Riders[i].GetComponent<RiderInfo>().MyPosition);
 			
 			// Fills one result row per frame.
 			yield return new WaitForSeconds(0);

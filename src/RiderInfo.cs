@@ -55,7 +55,7 @@ public class RiderInfo : MonoBehaviour {
 			
 			TimerString= minutes.ToString("00")+":"+Seconds.ToString("00")+":"+milliseconds.ToString("00");
 			
-			PositionManager.Cars.Add(this.gameObject);
+			PositionManager.Riders.Add(this.gameObject);
 			PositionManager.Position++;
 			
 			MyPosition=PositionManager.Position;
@@ -93,7 +93,7 @@ public class RiderInfo : MonoBehaviour {
 			TimerString= minutes.ToString("00")+":"+Seconds.ToString("00")+":"+milliseconds.ToString("00");
 			stopTimer=true;
 			triggered=true;
-			PositionManager.Cars.Add(this.gameObject);
+			PositionManager.Riders.Add(this.gameObject);
 			PositionManager.Position++;
 			MyPosition=PositionManager.Position;
 			Added=true;

@@ -36,7 +36,6 @@ public class GameObject : Object {
 		Engine.Objects.Add(this);
 	}
 
-	public GameObject gameObject { get { return this; } }
 	public bool activeSelf { get; private set; }=true;
 
 	public void SetActive(bool value)
