@@ -61,7 +61,7 @@ public class PositionManager : MonoBehaviour {
 		}
 		Position=0;
 		Riders=new List<GameObject>();
-		RiderInfo.Timer=1;
+		RiderInfo.Penalty=1;
 	}
 	
 

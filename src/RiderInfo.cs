@@ -16,7 +16,7 @@ public class RiderInfo : MonoBehaviour {
 	/// Static and shared: each rider not crossing the line gets a growing penalty, 1 s, then 2 s,
 	/// then 3 s, on the timer they had when the race ended.
 	/// </summary>
-	public static float Timer=1f;
+	public static float Penalty=1f;
 	
 	bool Added=false;
 	bool once=true;
@@ -47,13 +47,13 @@ public class RiderInfo : MonoBehaviour {
 		if(!triggered && !Added)
 		{
 			
-			float minutes = Mathf.Floor((Mytimer+Timer)/60);
-			float Seconds = Mathf.Floor((Mytimer+Timer)%60);
+			float minutes = Mathf.Floor((Mytimer+Penalty)/60);
+			float Seconds = Mathf.Floor((Mytimer+Penalty)%60);
 			
 			// Hundredths of a second: 65.437 s shows as 01:05:43.
-			float milliseconds=Mathf.Floor(((Mytimer+Timer)*100)%100);
+			float hundredths=Mathf.Floor(((Mytimer+Penalty)*100)%100);
 			
-			TimerString= minutes.ToString("00")+":"+Seconds.ToString("00")+":"+milliseconds.ToString("00");
+			TimerString= minutes.ToString("00")+":"+Seconds.ToString("00")+":"+hundredths.ToString("00");
 			
 			PositionManager.Riders.Add(this.gameObject);
 			PositionManager.Position++;
@@ -63,7 +63,7 @@ public class RiderInfo : MonoBehaviour {
 			Added=true;
 			
 			// Static increment; PositionManager.Start sets it back to 1 for each race.
-			Timer++;
+			Penalty++;
 			
 		}
 		
@@ -88,9 +88,9 @@ public class RiderInfo : MonoBehaviour {
 			float minutes = Mathf.Floor(Mytimer / 60);
 			float Seconds = Mathf.Floor(Mytimer % 60);
 			
-			float milliseconds=Mathf.Floor((Mytimer*100)%100);
+			float hundredths=Mathf.Floor((Mytimer*100)%100);
 			
-			TimerString= minutes.ToString("00")+":"+Seconds.ToString("00")+":"+milliseconds.ToString("00");
+			TimerString= minutes.ToString("00")+":"+Seconds.ToString("00")+":"+hundredths.ToString("00");
 			stopTimer=true;
 			triggered=true;
 			PositionManager.Riders.Add(this.gameObject);
