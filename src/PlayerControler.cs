@@ -35,9 +35,9 @@ public class PlayerControler : MonoBehaviour {
 	
 	public float CurrentSpeed;
 	
-	IEnumerator Mycoroutine,Mycoroutine2;
+	IEnumerator ArrowCoroutine,BarEffectCoroutine;
 	
-	bool once1=true;
+	bool hintOnce=true;
 	public GameObject Hint;
 	bool ClickAgain=false;
 	
@@ -95,7 +95,7 @@ public class PlayerControler : MonoBehaviour {
 		
 		// Assigned here only so the field is never null; Boost builds a fresh coroutine before
 		// starting it.
-		Mycoroutine=StartCalculating(3f);
+		ArrowCoroutine=StartCalculating(3f);
 		
 		anim=GetComponent<Animator>();
 		
@@ -199,8 +199,8 @@ public class PlayerControler : MonoBehaviour {
 		
 		if(BoostClickFirst==true)
 		{
-			Mycoroutine=StartCalculating(3f);
-			StartCoroutine(Mycoroutine);
+			ArrowCoroutine=StartCalculating(3f);
+			StartCoroutine(ArrowCoroutine);
 			BoostClickSecond=true;
 			BoostClickFirst=false;
 			
@@ -211,39 +211,39 @@ public class PlayerControler : MonoBehaviour {
 			// MaxSpeed.
 			if(BoostValue>210 && BoostValue<=220)
 			{
-				Mycoroutine2=Bar_Effect(1,"Perfect");
+				BarEffectCoroutine=Bar_Effect(1,"Perfect");
 				anim.speed=MaxSpeed;
-				StartCoroutine(Mycoroutine2);
+				StartCoroutine(BarEffectCoroutine);
 			}
 			else if(BoostValue>220 && BoostValue<=240)
 			{
 				
-				Mycoroutine2=Bar_Effect(1,"Good");
+				BarEffectCoroutine=Bar_Effect(1,"Good");
 				anim.speed=anim.speed+0.5f;
 				
-				StartCoroutine(Mycoroutine2);
+				StartCoroutine(BarEffectCoroutine);
 			}
 			
 			
 			
 			else if(BoostValue>240)
 			{
-				Mycoroutine2=Bar_Effect(1,"Late");
+				BarEffectCoroutine=Bar_Effect(1,"Late");
 				
-				StartCoroutine(Mycoroutine2);
+				StartCoroutine(BarEffectCoroutine);
 			}
 			
 			
 			else if(BoostValue<=210 && BoostValue>200)
 			{
-				Mycoroutine2=Bar_Effect(1,"Good");
+				BarEffectCoroutine=Bar_Effect(1,"Good");
 				anim.speed=anim.speed+0.5f;
-				StartCoroutine(Mycoroutine2);
+				StartCoroutine(BarEffectCoroutine);
 			}
 			else if(BoostValue<200)
 			{
-				Mycoroutine2=Bar_Effect(1,"Early");
-				StartCoroutine(Mycoroutine2);
+				BarEffectCoroutine=Bar_Effect(1,"Early");
+				StartCoroutine(BarEffectCoroutine);
 			}
 			
 			
@@ -282,7 +282,7 @@ public class PlayerControler : MonoBehaviour {
 			{
 				// Tutorial scene only: pauses once the arrow first enters the Perfect band so the
 				// hint can be shown.
-				if(once1 && BoostValue>210 && BoostValue<=220)
+				if(hintOnce && BoostValue>210 && BoostValue<=220)
 				{
 					
 					// With timeScale 0, Time.time stops, so the arrow holds in the Perfect band
@@ -290,7 +290,7 @@ public class PlayerControler : MonoBehaviour {
 					Time.timeScale=0;
 					Hint.SetActive(true);
 					ClickAgain=true;
-					once1=false;
+					hintOnce=false;
 				}
 				
 			}
