@@ -10,8 +10,8 @@ public class OnTriggerCage : MonoBehaviour {
 	/// <summary>
 	/// Later trigger entries with the same tag are ignored so the bool is set once.
 	/// </summary>
-	bool once=true;
-	bool once2=true;
+	bool cageOnce=true;
+	bool endOnce=true;
 	
 	// Use this for initialization
 	void Start () {
@@ -29,19 +29,19 @@ public class OnTriggerCage : MonoBehaviour {
 	void OnTriggerEnter(Collider Other)
 	{
 
-		if(Other.gameObject.tag=="Cage" && once==true)
+		if(Other.gameObject.tag=="Cage" && cageOnce==true)
 		{
 
 			anim.SetBool("Stop",true);
-			once=false;
+			cageOnce=false;
 		}
 
 
-		if(Other.gameObject.tag=="End" && once2==true)
+		if(Other.gameObject.tag=="End" && endOnce==true)
 		{
 			
 			anim.SetBool("EndRace",true);
-			once2=false;
+			endOnce=false;
 		}
 					
 		
