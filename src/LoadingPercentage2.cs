@@ -17,12 +17,12 @@ public class LoadingPercentage2 : MonoBehaviour
     void Update()
     {
         // Until a scene load has started, the label stays at the 0% set in Start.
-        if (gamplaymanager.async1 != null)
+        if (gamplaymanager.asyncLoad != null)
         {
-            Fill_Amount = gamplaymanager.async1.progress;
+            Fill_Amount = gamplaymanager.asyncLoad.progress;
             // Floor keeps the label from showing 100% until progress actually reaches 1; for
             // example, progress 0.996 shows 99%.
-            _MyText.text = Mathf.Floor(gamplaymanager.async1.progress * 100).ToString() + "%";
+            _MyText.text = Mathf.Floor(gamplaymanager.asyncLoad.progress * 100).ToString() + "%";
         }
     }
 

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class gamplaymanager : MonoBehaviour {
 
-	public static AsyncOperation async1;
+	public static AsyncOperation asyncLoad;
 
 	public void LoadLevel(int level)
 	{
-		async1=Application.LoadLevelAsync(level);
+		asyncLoad=Application.LoadLevelAsync(level);
 	}
 }
