@@ -9,6 +9,8 @@ public struct Vector3 {
 
 	public float x,y,z;
 
+	public static readonly Vector3 zero=new Vector3();
+
 	public Vector3(float x,float y,float z)
 	{
 		this.x=x;
@@ -54,7 +56,7 @@ public struct Quaternion {
 
 	public static Quaternion LookRotation(Vector3 forward)
 	{
-		float length=Vector3.Distance(forward,new Vector3());
+		float length=Vector3.Distance(forward,Vector3.zero);
 		if(length==0)
 			return identity;
 		return new Quaternion{q=Numerics.Quaternion.CreateFromYawPitchRoll((float)Math.Atan2(forward.x,forward.z),-(float)Math.Asin(forward.y/length),0)};
@@ -84,6 +86,8 @@ public struct Color {
 		this.a=a;
 	}
 
+	public static Color green { get { return new Color(0,1,0,1); } }
+	public static Color red { get { return new Color(1,0,0,1); } }
 	public static Color yellow { get { return new Color(1,0.92f,0.016f,1); } }
 }
 
